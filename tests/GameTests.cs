@@ -217,6 +217,10 @@ public class GameTests
 		Play("wait 0.1");
 		Assert.True(panel.activeSelf);
 		Assert.Equal("60", UIVehicleInfo.instance.fuelLabel.text);
+		car.isWait = false;
+		Play("wait 0.0167");
+		Assert.False(panel.activeSelf);
+		car.isWait = true;
 		GamePlayer.instance.transform.position = car.transform.position - new Vector3(20, 0, 0);
 		Play("wait 0.1");
 		Assert.False(panel.activeSelf);
@@ -261,11 +265,11 @@ public class GameTests
 		Play("wait 0.1");
 		float morning = sky.transform.forward.y;
 		gm.isRunningTimer = true;
-		gm.timer = 17 * 60;
+		gm.timer = 16 * 60 + 45;
 		Play("wait 0.1");
 		Assert.True(sky.transform.forward.y > morning + 0.2f);
-		Near(2 / 3f, sky.sunsetSkydome.renderer.material.color.a, 0.02f);
-		Near(0.67f + (0.588f - 0.67f) * 2 / 3f, RenderSettings.ambientLight.r, 0.01f);
+		Near(0.5f, sky.sunsetSkydome.renderer.material.color.a, 0.01f);
+		Near((0.67f + 0.588f) / 2, RenderSettings.ambientLight.r, 0.01f);
 		gm.timer = 20 * 60;
 		Play("mouse 1 1", "wait 0.2");
 		Near(sky.nightAmbient.b, RenderSettings.ambientLight.b, 0.001f);
