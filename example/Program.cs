@@ -104,6 +104,7 @@ public static class Program
 		gun.AddComponent<Renderer>();
 		gun.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
 		Box<Collider>(gun, 0.3f, 0.3f, 0.3f);
+		// Rope before FuelGun: FuelGun's Awake looks it up.
 		hose = gun.AddComponent<Rope>();
 		hose.ropePrefab = segment;
 		hose.initialLength = 6;
