@@ -38,12 +38,7 @@ namespace UnityEngine
 
 		static List<MonoBehaviour> Live()
 		{
-			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			foreach (GameObject go in GameObject.all.ToArray())
-				foreach (Component c in go.components)
-					if (c is MonoBehaviour && c.live && ((MonoBehaviour)c).enabled && ((MonoBehaviour)c).awoken)
-						list.Add((MonoBehaviour)c);
-			return list;
+			return new List<MonoBehaviour>(All<MonoBehaviour>()).FindAll(b => b.enabled && b.awoken);
 		}
 
 		internal static IEnumerable<T> All<T>() where T : Component
