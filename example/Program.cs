@@ -63,6 +63,7 @@ public static class Program
 		gameUI.result = resultPanel.AddComponent<UIWidget>();
 		resultUI = resultPanel.AddComponent<ResultUI>();
 		resultLabel = resultUI.scoreLabel = Child<UILabel>("Result Score", resultPanel.transform);
+		resultPanel.SetActive(false);
 		GameObject overlayObject = Make("Overlay", 0, 0, 0, ui.transform);
 		overlayObject.SetActive(false);
 		overlay = gameUI.overlay = overlayObject.AddComponent<UISprite>();
