@@ -53,8 +53,8 @@ namespace UnityEngine
 			go.active = false;
 			go.tag = o.tag;
 			go.transform.SetParent(parent);
-			go.transform.localPosition = o.transform.localPosition;
-			go.transform.localRotation = o.transform.localRotation;
+			go.transform.position = o.transform.position;
+			go.transform.rotation = o.transform.rotation;
 			foreach (Component c in o.components)
 			{
 				if (c is Transform)
