@@ -72,7 +72,7 @@ public class FPSCamera : MonoBehaviour {
 			_mouseAccelerationTotal = _mouseAccelerationTotal <= m_MouseAccelerationThreshold ? 0 : _mouseAccelerationTotal;
 		}
 
-		m_Yaw = transform.rotation.eulerAngles.y;
+		m_Yaw = transform.rotation.eulerAngles.y - m_InitialRotation.x;
 		m_Pitch = viewCamera.transform.rotation.eulerAngles.x;
 		// eulerAngles.x is 0..360. Values above 180 become positive degrees and the rest negative:
 		// 350 becomes 10, and 20 becomes -20.

@@ -104,6 +104,13 @@ public class GameTests
 		Assert.InRange(360 - view.eulerAngles.x, 30, 89);
 		Play("mouse 0 10", "wait 1");
 		Near(90, 360 - view.eulerAngles.x, 0.5f);
+		// A body placed turned in the scene keeps that yaw while the mouse rests.
+		GameObject turned = new GameObject("Turned");
+		turned.transform.rotation = Quaternion.Euler(0, 30, 0);
+		turned.AddComponent<CharacterController>();
+		turned.AddComponent<FPSCamera>().viewCamera = new GameObject("Turned View").AddComponent<Camera>();
+		Play("mouse 0 0", "wait 0.5");
+		Near(30, turned.transform.eulerAngles.y);
 	}
 
 	[Fact]
