@@ -12,10 +12,10 @@ public class EntrancePoint : MonoBehaviour
         {
             // Six stop points, two per lane: 0–1 use lane 0, 2–3 lane 1, 4–5 lane 2. Needs at
             // least 6 stops and 3 lanes.
-            int rand = Random.Range(0, 6);
-            int rand1 = rand / 2;
-            v.stopPoint = stopPoint[rand];
-            v.targetPoint = lanes[rand1];
+            int stop = Random.Range(0, 6);
+            int lane = stop / 2;
+            v.stopPoint = stopPoint[stop];
+            v.targetPoint = lanes[lane];
         }
     }
 }
