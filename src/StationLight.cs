@@ -30,12 +30,12 @@ public class StationLight : MonoBehaviour
 			}
 			
 			float duration = 1;
-			float max = (Time.time-startTime)/duration;
+			float percent = (Time.time-startTime)/duration;
 			for(int i=0; i < lights.Length; i++)
 			{
 				lights[i].enabled = true;
 				// Fades to full over one second; Lerp clamps, e.g. at 0.5 s the light is at half.
-				lights[i].intensity = Mathf.Lerp(0, baseIntensity[i], max);
+				lights[i].intensity = Mathf.Lerp(0, baseIntensity[i], percent);
 			}
 		}
 	}
