@@ -59,17 +59,17 @@ public class FPSCamera : MonoBehaviour {
 		// With a single sample the loop does not run and sum stays 0. Max with 1 avoids a divide
 		// by zero.
 		sum = Mathf.Max(1, sum);
-		Vector2 m_smoothMove = average / sum;
+		Vector2 smoothMove = average / sum;
 
-		float _mouseAccelerationX = 0f;
-		float _mouseAccelerationY = 0f;
-		float _mouseAccelerationTotal = 0f;
-		_mouseAccelerationX = Mathf.Abs(m_smoothMove.x);
-		_mouseAccelerationY = Mathf.Abs(m_smoothMove.y);
+		float mouseAccelerationX = 0f;
+		float mouseAccelerationY = 0f;
+		float mouseAccelerationTotal = 0f;
+		mouseAccelerationX = Mathf.Abs(smoothMove.x);
+		mouseAccelerationY = Mathf.Abs(smoothMove.y);
 		if (m_MouseAcceleration)
 		{
-			_mouseAccelerationTotal = Mathf.Sqrt((_mouseAccelerationX * _mouseAccelerationX) + (_mouseAccelerationY * _mouseAccelerationY)) / Delta;
-			_mouseAccelerationTotal = _mouseAccelerationTotal <= m_MouseAccelerationThreshold ? 0 : _mouseAccelerationTotal;
+			mouseAccelerationTotal = Mathf.Sqrt((mouseAccelerationX * mouseAccelerationX) + (mouseAccelerationY * mouseAccelerationY)) / Delta;
+			mouseAccelerationTotal = mouseAccelerationTotal <= m_MouseAccelerationThreshold ? 0 : mouseAccelerationTotal;
 		}
 
 		m_Yaw = transform.rotation.eulerAngles.y - m_InitialRotation.x;
@@ -84,8 +84,8 @@ public class FPSCamera : MonoBehaviour {
 
 		float speed = 2.5f;
 
-		m_Yaw += m_smoothMove.x * speed;
-		m_Pitch += m_smoothMove.y * speed;
+		m_Yaw += smoothMove.x * speed;
+		m_Pitch += smoothMove.y * speed;
 		// One wrap brings the angle into ±360 before clamping to the limits.
 		m_Yaw = m_Yaw < -360f ? m_Yaw += 360f : m_Yaw;
 		m_Yaw = m_Yaw > 360f ? m_Yaw -= 360F : m_Yaw;
