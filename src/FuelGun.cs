@@ -101,7 +101,7 @@ public class FuelGun : MonoBehaviour
     {
         if (isUsing)
         {
-            rigidbody.MovePosition(GamePlayer.instance.transform.position + new Vector3(0, 1, 0));
+            rigidbody.MovePosition(GamePlayer.instance.transform.position + Vector3.up);
             rigidbody.MoveRotation(GamePlayer.instance.transform.rotation);
         }
         if (vehicle != null && vehicle.fuelFiller)
