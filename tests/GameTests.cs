@@ -1,5 +1,4 @@
-// One test a job of the design, through the scene the start builds and the commands it takes, then the rules
-// the jobs rest on.
+// The game played through the scene the start builds and the commands it takes, then the rules it rests on.
 using ProGrids2;
 using UnityEngine;
 using Xunit;
